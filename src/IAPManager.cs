@@ -144,7 +144,7 @@ public class IAPManager : MonoBehaviour, IStoreListener, IManager
         else if (string.Equals(args.purchasedProduct.definition.id, coins1000ProductId, System.StringComparison.Ordinal))
         {
             Debug.Log(string.Format("ProcessPurchase: PASS. Product: '{0}'", args.purchasedProduct.definition.id));
-            UserManager.Instance.FlushCoins(10000);
+            UserManager.Instance.FlushCoins(1000);
             UserManager.Instance.SavePlayer();
 
             GameObject gameObject = GameObject.Find("CoinsPanel");

@@ -56,6 +56,8 @@ public class RotatingCubeControllerNew : BaseCubeControllerNew
     public void RotateBack()
     {
         back = true;
+        started = true;
+        ended = false;
         rotateTarget = Quaternion.Euler(cachedTransform.eulerAngles.x, cachedTransform.eulerAngles.y, 0);
     }
 

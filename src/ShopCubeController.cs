@@ -5,7 +5,7 @@ using UnityEngine;
 /// One cube in the shop carousel. The cube at the swiper's index spins and grows; the others ease
 /// back to a fixed tilt at unit scale. Clicking the centred cube buys it if it isn't owned.
 /// </summary>
-public class ShopCubeController : MonoBehaviour
+public class ShopCubeController : BaseCubeController
 {
     public float speed;
     private int index;
@@ -103,7 +103,7 @@ public class ShopCubeController : MonoBehaviour
         this.index = index;
     }
 
-    public void ClickOnCube()
+    public override void ClickOnCube()
     {
 
         if (GlobalBlocker.Instance.IsUIBlocked())

@@ -28,7 +28,7 @@ public class TunnelCubeController : BaseCubeControllerNew
             if(IsClosed() && started)
             {
                 endedFirstStage = true;
-                Transform playerTransform = PlayerController.Instance.GetCachedTransform();
+                Transform playerTransform = PlayerNewController.Instance.GetCachedTransform();
                 // Detaching first moves the player in world space. Re-parenting afterwards makes
                 // them ride along with the exit cube.
                 playerTransform.SetParent(null);

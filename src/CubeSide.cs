@@ -1,0 +1,9 @@
+public enum CubeSide
+{
+    TOP,
+    BOTTOM,
+    LEFT,
+    RIGHT,
+    FRONT,
+    BACK
+}

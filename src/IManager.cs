@@ -1,0 +1,7 @@
+/// <summary>
+/// A manager that Managers initialises at the start, in a fixed order.
+/// </summary>
+public interface IManager
+{
+    void Init();
+}
