@@ -203,10 +203,6 @@ public class GameTests : IClassFixture<GameFixture>
         Assert.Equal(new[] { 0, 1 }, Save.playerModels);
         Assert.Same(PlayerResourcesManager.Instance.shopCubes[1].GetComponent<Renderer>().material, Find<Renderer>("InnerCube").material);
 
-        Load(3);
-        Scenes.PlayLevel();
-        Assert.Equal(new[] { 0, 1, 3 }, Save.playerModels);
-
         // With a fourth level listed, level 3 is not the last, and as a third level it gives no model.
         LevelsManager.Instance.levels.Add("Level2");
         LevelsManager.Instance.Init();
@@ -215,7 +211,16 @@ public class GameTests : IClassFixture<GameFixture>
         LevelsManager.Instance.levels.RemoveAt(3);
         Save.GetAllLevels().Remove(4);
         Assert.True(GameObject.Find("ChestScene").activeSelf);
-        Assert.Equal(new[] { 0, 1, 3 }, Save.playerModels);
+        Assert.Equal(new[] { 0, 1 }, Save.playerModels);
+
+        // With every model but the king cube owned, the next model is none; the last level gives the king cube.
+        Save.AddPlayerModel(2);
+        Load(1);
+        Scenes.PlayLevel();
+        Assert.Equal(new[] { 0, 1, 2 }, Save.playerModels);
+        Load(3);
+        Scenes.PlayLevel();
+        Assert.Equal(new[] { 0, 1, 2, 3 }, Save.playerModels);
     }
 
     [Fact]
