@@ -120,7 +120,6 @@ namespace UnityEngine
     public static class Mathf
     {
         public static float Abs(float f) => Math.Abs(f);
-        public static float Max(float a, float b) => Math.Max(a, b);
         public static float Clamp01(float value) => Math.Clamp(value, 0f, 1f);
         public static float MoveTowards(float current, float target, float maxDelta) => current + Math.Clamp(target - current, -maxDelta, maxDelta);
     }
