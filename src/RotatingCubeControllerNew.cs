@@ -62,12 +62,12 @@ public class RotatingCubeControllerNew : BaseCubeControllerNew
     }
 
     /// <summary>
-    /// Going forward, the turn ends once z is within rotationLimitAngle of |rotateAngle|. Going
+    /// Going forward, the turn ends once z is within rotationLimitAngle of rotateAngle. Going
     /// back, it ends once z has moved at least rotatinBackLimitAngle away from it.
     /// </summary>
     private bool IsRotatingProgressEnded()
     {
-        float diff = Mathf.Abs(cachedTransform.rotation.eulerAngles.z - Mathf.Abs(rotateAngle)) ;
+        float diff = Mathf.Abs(Mathf.DeltaAngle(cachedTransform.rotation.eulerAngles.z, rotateAngle)) ;
 
         if (back)
         {

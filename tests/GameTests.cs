@@ -408,6 +408,15 @@ public class GameTests : IClassFixture<GameFixture>
         Assert.Same(exitBlock.transform, PlayerNewController.Instance.GetCachedTransform().parent);
         Assert.True(exitBlock.IsOpened());
         Assert.Equal(PlayerState.RUN, PlayerStateUtil.GetState());
+
+        Load(2);
+        block = Find<RotatingCubeControllerNew>("RotatingBlock");
+        block.rotateAngle = -90;
+        PlayerStateUtil.ChangeState(PlayerState.WAIT);
+        block.StartRotation();
+        Scenes.Frames(40);
+        Assert.Equal(270f, block.transform.eulerAngles.z, 3);
+        Assert.Equal(PlayerState.RUN, PlayerStateUtil.GetState());
     }
 
     [Fact]

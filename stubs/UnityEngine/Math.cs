@@ -121,6 +121,7 @@ namespace UnityEngine
     {
         public static float Abs(float f) => Math.Abs(f);
         public static float Clamp01(float value) => Math.Clamp(value, 0f, 1f);
+        public static float DeltaAngle(float current, float target) => ((target - current) % 360f + 540f) % 360f - 180f;
         public static float MoveTowards(float current, float target, float maxDelta) => current + Math.Clamp(target - current, -maxDelta, maxDelta);
     }
 
