@@ -80,7 +80,7 @@ public class GoogleMobileAdsManager : MonoBehaviour, IManager
 
     public void ShowRewardVideo()
     {
-        RequestRewardBasededVideo();
+        RequestRewardBasedVideo();
     }
 
     public void HideBanner()
@@ -107,7 +107,7 @@ public class GoogleMobileAdsManager : MonoBehaviour, IManager
         }
     }
 
-    private void RequestRewardBasededVideo()
+    private void RequestRewardBasedVideo()
     {
         if (rewardBasedVideo == null)
         {

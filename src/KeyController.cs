@@ -13,8 +13,8 @@ public class KeyController : MonoBehaviour
     void Start()
     {
         PlayerSave playerSave = UserManager.Instance.GetPlayerSave();
-        int currenLevel = playerSave.GetCurrentLevel();
-        LevelInfo levelInfo = playerSave.GetAllLevels()[currenLevel];
+        int currentLevel = playerSave.GetCurrentLevel();
+        LevelInfo levelInfo = playerSave.GetAllLevels()[currentLevel];
 
         if(levelInfo.chestOpened) {
             foreach(Transform tr in gameObject.transform.parent.GetComponentsInChildren<Transform>())
