@@ -147,10 +147,10 @@ public class IAPManager : MonoBehaviour, IStoreListener, IManager
             UserManager.Instance.FlushCoins(1000);
             UserManager.Instance.SavePlayer();
 
-            GameObject gameObject = GameObject.Find("CoinsPanel");
-            if (gameObject != null)
+            GameObject coinsPanel = GameObject.Find("CoinsPanel");
+            if (coinsPanel != null)
             {
-                gameObject.GetComponentInChildren<UnityEngine.UI.Text>().text = UserManager.Instance.GetPlayerSave().GetCoins() + "";
+                coinsPanel.GetComponentInChildren<UnityEngine.UI.Text>().text = UserManager.Instance.GetPlayerSave().GetCoins() + "";
             }
         }
         else

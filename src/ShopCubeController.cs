@@ -38,8 +38,8 @@ public class ShopCubeController : BaseCubeController
     void Start()
     {
         swiper = GetComponentInParent<Swiper>();
-        GameObject text = GameObject.Find("CoinsPanel");
-        anim = text.GetComponentInChildren<UnityEngine.UI.Text>().gameObject.GetComponent<UIFixedAnimation>();
+        GameObject coinsPanel = GameObject.Find("CoinsPanel");
+        anim = coinsPanel.GetComponentInChildren<UnityEngine.UI.Text>().gameObject.GetComponent<UIFixedAnimation>();
         clickedScale = new Vector3(swiper.scaleMultiplierOnClick, swiper.scaleMultiplierOnClick, swiper.scaleMultiplierOnClick);
         mainCubeScale = new Vector3(swiper.scaleMultiplierMainCube, swiper.scaleMultiplierMainCube, swiper.scaleMultiplierMainCube);
     }
